@@ -22,6 +22,7 @@ namespace WPFDynamicTabExCs
         private FileIO io = new FileIO();
         private TabItem tab = new TabItem();
         private UserControl1 uc = new UserControl1();
+        private int tabNumber;
 
         public MainWindow()
         {
@@ -66,8 +67,8 @@ namespace WPFDynamicTabExCs
             // renumbers "Document" headers from their position.
             this.tab.Header = (object)string.Format("Document {0}", (object)count);
             // The Name is what the close button passes as CommandParameter, so btnDelete_Click
-            // finds the tab by it.
-            this.tab.Name = string.Format("document{0}", (object)count);
+            // finds the tab by it; the running number keeps it unique among open tabs.
+            this.tab.Name = string.Format("document{0}", (object)++this.tabNumber);
             this.tab.HeaderTemplate = this.tabDynamic.FindResource((object)"TabHeader") as DataTemplate;
             this.tab.MouseDoubleClick += new MouseButtonEventHandler(this.tab_MouseDoubleClick);
             this.tab.MouseLeftButtonUp += new MouseButtonEventHandler(this.tab_MouseDownClick);
@@ -99,9 +100,7 @@ namespace WPFDynamicTabExCs
 
             userControl1.Name = "txt";
             this.tab.Content = userControl1;
-            // Every user-control tab gets the Name "txt", so closing one makes SingleOrDefault in
-            // btnDelete_Click throw once two such tabs exist.
-            this.tab.Name = userControl1.Name;
+            this.tab.Name = string.Format("userControl{0}", (object)++this.tabNumber);
             this.activeRTBox = userControl1.ActiveRTBox;
             this._tabItems.Insert(count - 1, this.tab);
 
