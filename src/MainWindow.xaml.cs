@@ -161,10 +161,8 @@ namespace WPFDynamicTabExCs
 
         private void tab_MouseDownClick(object sender, EventArgs e)
         {
-            // Tells a user-control tab apart by the text of sender.ToString(), which for a TabItem
-            // includes its header; renaming that tab's header away from "UserControl" sends it
-            // down the RichTextBox cast.
-            if (!sender.ToString().Contains("UserControl"))
+            // Tells a user-control tab apart by the type of the selected tab's content.
+            if (!(((TabItem)this.tabDynamic.SelectedItem).Content is UserControl1))
             {
                 this.RibbonWPF.IsEnabled = true;
                 this.activeRTBox = (RichTextBox)((TabItem)this.tabDynamic.SelectedItem).Content;
