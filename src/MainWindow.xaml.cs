@@ -218,7 +218,7 @@ namespace WPFDynamicTabExCs
             {
                 // Compares a char with an int, which box to different types, so this condition is
                 // true for every tab and each "Document" header is rewritten.
-                if (!tabItemList[index].Header.ToString().ToCharArray().Last<char>().Equals(index + 1))
+                if (!tabItemList[index].Header.ToString().ToCharArray().LastOrDefault<char>().Equals(index + 1))
                 {
                     TabItem tabItem = tabItemList[index];
 
