@@ -157,6 +157,8 @@ namespace WPFDynamicTabExCs
                 // Only plain document tabs are created here, so the content is a RichTextBox.
                 this.activeRTBox = (RichTextBox)((TabItem)this.tabDynamic.SelectedItem).Content;
             }
+            else
+                this.tab_MouseDownClick((object)sel, (EventArgs)null);
         }
 
         private void tab_MouseDownClick(object sender, EventArgs e)
@@ -346,8 +348,8 @@ namespace WPFDynamicTabExCs
 
         private void SaveAs_Click(object sender, RoutedEventArgs e)
         {
-            // Saves the RichTextBox most recently made active by a click, tab creation or
-            // selection of "+".
+            // Saves the RichTextBox that a click, tab creation or any change of the selected tab
+            // made active last.
             this.io.SaveAsFileDlg(this.activeRTBox);
         }
 
