@@ -203,8 +203,6 @@ namespace WPFDynamicTabExCs
                     if (tabItem1 == null || tabItem1.Equals(obj1))
                         tabItem1 = this._tabItems[0];
                     this.tabDynamic.SelectedItem = (object)tabItem1;
-                    // The new selection's box becomes the active one, as a click on that tab does.
-                    this.tab_MouseDownClick((object)tabItem1, (EventArgs)null);
                 }
             }
         }
