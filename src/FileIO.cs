@@ -27,7 +27,7 @@ namespace WPFDynamicTabExCs
             try
             {
                 using (FileStream fileStream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read))
-                    this.WholeDocument(richTextBox).Load((Stream)fileStream, this.DataFormat(openFileDialog.FileName));
+                    this.WholeDocument(richTextBox).Load(fileStream, this.DataFormat(openFileDialog.FileName));
                 return Path.GetFileName(openFileDialog.FileName);
             }
             catch (Exception ex)
@@ -48,7 +48,7 @@ namespace WPFDynamicTabExCs
             try
             {
                 using (FileStream fileStream = new FileStream(saveFileDialog.FileName, FileMode.Create))
-                    this.WholeDocument(richTextBox).Save((Stream)fileStream, this.DataFormat(saveFileDialog.FileName));
+                    this.WholeDocument(richTextBox).Save(fileStream, this.DataFormat(saveFileDialog.FileName));
             }
             catch (Exception ex)
             {

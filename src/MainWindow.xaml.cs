@@ -1,13 +1,11 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Input;
-using System.Windows.Markup;
-using Microsoft.VisualBasic.CompilerServices;
+using System.Windows.Media;
 
 namespace WPFDynamicTabExCs
 {
@@ -62,7 +60,7 @@ namespace WPFDynamicTabExCs
 
             this.RibbonWPF.IsEnabled = true;
             this.tab = new TabItem();
-            this.tab.Background = (System.Windows.Media.Brush)new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGoldenrodYellow);
+            this.tab.Background = new SolidColorBrush(Colors.LightGoldenrodYellow);
             // The number comes from the list count before insertion; CorrectTabHeaders later
             // renumbers "Document" headers from their position.
             this.tab.Header = (object)string.Format("Document {0}", (object)count);
@@ -90,7 +88,7 @@ namespace WPFDynamicTabExCs
             int count = this._tabItems.Count;
 
             this.tab = new TabItem();
-            this.tab.Background = (System.Windows.Media.Brush)new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGoldenrodYellow);
+            this.tab.Background = new SolidColorBrush(Colors.LightGoldenrodYellow);
             this.tab.Header = (object)string.Format("UserControl1 [Doc. {0}]", (object)count);
             this.tab.HeaderTemplate = this.tabDynamic.FindResource((object)"TabHeader") as DataTemplate;
             this.tab.MouseDoubleClick += new MouseButtonEventHandler(this.tab_MouseDoubleClick);
@@ -158,7 +156,7 @@ namespace WPFDynamicTabExCs
                 this.activeRTBox = (RichTextBox)((TabItem)this.tabDynamic.SelectedItem).Content;
             }
             else
-                this.tab_MouseDownClick((object)sel, (EventArgs)null);
+                this.tab_MouseDownClick(sel, null);
         }
 
         private void tab_MouseDownClick(object sender, EventArgs e)
@@ -218,13 +216,13 @@ namespace WPFDynamicTabExCs
             {
                 // Compares a char with an int, which box to different types, so this condition is
                 // true for every tab and each "Document" header is rewritten.
-                if (!tabItemList[index].Header.ToString().ToCharArray().LastOrDefault<char>().Equals(index + 1))
+                if (!tabItemList[index].Header.ToString().ToCharArray().LastOrDefault().Equals(index + 1))
                 {
                     TabItem tabItem = tabItemList[index];
 
                     // Only headers containing "Document" are renumbered by position; a
                     // "UserControl1 [Doc. n]" tab or a renamed tab keeps its text.
-                    if (Conversions.ToBoolean(Operators.ConditionalCompareObjectEqual((object)tabItem.Header.ToString().Contains("Document"), (object)true, false)))
+                    if (tabItem.Header.ToString().Contains("Document"))
                         tabItemList[index].Header = (object)("Document " + (index + 1).ToString());
                 }
             }
@@ -322,24 +320,24 @@ namespace WPFDynamicTabExCs
 
         private void Add_TabItem(object sender, RoutedEventArgs e)
         {
-            this.tabAdd_MouseLeftButtonUp(sender, (MouseButtonEventArgs)null);
+            this.tabAdd_MouseLeftButtonUp(sender, null);
         }
 
         private void BackgroundGreenRibbonButton_Click(object sender, RoutedEventArgs e)
         {
-            this.RibbonWPF.Background = (System.Windows.Media.Brush)new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)120, (byte)190, (byte)96));
+            this.RibbonWPF.Background = new SolidColorBrush(Color.FromRgb(120, 190, 96));
         }
 
         private void BackgroundWhiteRibbonButton_Click(object sender, RoutedEventArgs e)
         {
-            this.RibbonWPF.Background = (System.Windows.Media.Brush)new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb((byte)byte.MaxValue, (byte)byte.MaxValue, (byte)byte.MaxValue));
+            this.RibbonWPF.Background = new SolidColorBrush(Color.FromRgb(byte.MaxValue, byte.MaxValue, byte.MaxValue));
         }
 
         private void Open_Click(object sender, RoutedEventArgs e)
         {
             // Opening creates a new tab first, so the file goes into a fresh RichTextBox that
             // AddTabItem has just made active.
-            Add_TabItem(sender, (RoutedEventArgs)null);
+            Add_TabItem(sender, null);
             // The header is set to whatever OpenFileDlg returns.
             this.tab.Header = (object)this.io.OpenFileDlg(this.activeRTBox);
         }

@@ -14,7 +14,7 @@ namespace WPFDynamicTabExCs
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
-            this.DialogResult = (bool?)true;
+            this.DialogResult = true;
         }
     }
 }
