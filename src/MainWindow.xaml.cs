@@ -178,41 +178,37 @@ namespace WPFDynamicTabExCs
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
             string tabName = (sender as Button).CommandParameter.ToString();
-            TabItem tabItem = this.tabDynamic.Items.Cast<TabItem>().Where<TabItem>((Func<TabItem, bool>)(i => i.Name.Equals(tabName))).SingleOrDefault<TabItem>();
-            TabItem obj1 = tabItem;
+            TabItem tabItem = this.tabDynamic.Items.Cast<TabItem>().Where(i => i.Name.Equals(tabName)).SingleOrDefault();
 
-            if (obj1 != null)
+            if (tabItem != null)
             {
                 // The "+" tab is always in the list, so fewer than 3 entries means only one
                 // document is left.
                 if (this._tabItems.Count < 3)
                     MessageBox.Show("Cannot remove last tab.");
-                else if (MessageBox.Show(string.Format("Are you sure you want to close '{0}'?", (object)obj1.Header.ToString()), "Close Document", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                else if (MessageBox.Show(string.Format("Are you sure you want to close '{0}'?", tabItem.Header.ToString()), "Close Document", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
                     // The selection is read before the list is rebuilt, because resetting
                     // DataContext changes SelectedItem.
-                    TabItem tabItem1 = this.tabDynamic.SelectedItem as TabItem;
+                    TabItem selectedTab = this.tabDynamic.SelectedItem as TabItem;
                     this.tabDynamic.DataContext = (object)null;
-                    this._tabItems.Remove(obj1);
+                    this._tabItems.Remove(tabItem);
                     this.tabDynamic.DataContext = (object)this.CorrectTabHeaders(this._tabItems);
 
                     // If the closed tab was the one selected, selection falls back to the first
                     // tab, which is a document because at least two remain.
-                    if (tabItem1 == null || tabItem1.Equals(obj1))
-                        tabItem1 = this._tabItems[0];
-                    this.tabDynamic.SelectedItem = (object)tabItem1;
+                    if (selectedTab == null || selectedTab.Equals(tabItem))
+                        selectedTab = this._tabItems[0];
+                    this.tabDynamic.SelectedItem = selectedTab;
                 }
             }
         }
 
         private List<TabItem> CorrectTabHeaders(List<TabItem> tabItemList)
         {
-            int num1 = 0;
             // Stops before the last entry, which is always the "+" tab; with the "+" tab plus one
             // document the loop checks index 0 only.
-            int num2 = tabItemList.Count - 1 - 1;
-
-            for (int index = num1; index <= num2; ++index)
+            for (int index = 0; index < tabItemList.Count - 1; ++index)
             {
                 // Compares a char with an int, which box to different types, so this condition is
                 // true for every tab and each "Document" header is rewritten.
